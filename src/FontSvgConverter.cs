@@ -38,7 +38,7 @@ namespace FontParserPainter
             // glyphs render as empty space.
             if (charInfo.ContourCount <= 0) return svgDocument;//nothing to add
 
-            SvgPath svgPath = new SvgPath();
+            SvgPath svgPath = new SvgPath { PathData = new SvgPathSegmentList() };
             switch (charsInfo.Type)
             {
                 case "TrueType":

@@ -1,0 +1,11 @@
+namespace FontParserEntity
+{
+    /// <summary>
+    /// The point types of an OpenType (cubic) outline.
+    /// </summary>
+    public enum OTFPointType
+    {
+        OnCurve,
+        OffCurve,
+    }
+}

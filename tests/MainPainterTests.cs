@@ -1,0 +1,82 @@
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using Xunit;
+
+namespace FontParserPainter.Tests
+{
+    public class MainPainterTests
+    {
+        [Theory]
+        [InlineData("TrueType")]
+        [InlineData("OpenType")]
+        public void GetGlyphSvgFileWritesFlippedPathAndNothingForMissingIndex(string type)
+        {
+            var painter = new MainPainter(TestFonts.Font(type));
+            string fileName = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".svg");
+            string missingFileName = fileName + ".missing.svg";
+
+            painter.GetGlyphSvgFile(0, fileName);
+            painter.GetGlyphSvgFile(2, missingFileName);
+
+            XElement path = XDocument.Load(fileName).Root.Element(XName.Get("g", "http://www.w3.org/2000/svg")).Elements().Single();
+            Assert.Equal("M100 800 L100 100 L200 100 L200 700 L600 700 L600 800 L100 800 z", path.Attribute("d").Value);
+            Assert.False(File.Exists(missingFileName));
+            File.Delete(fileName);
+        }
+
+        [Theory]
+        [InlineData("TrueType")]
+        [InlineData("OpenType")]
+        public void GetGlyphImageFitsMaxSizeAndKeepsTheHoleOpen(string type)
+        {
+            var painter = new MainPainter(TestFonts.Font(type));
+
+            using (var image = (Bitmap)painter.GetGlyphImage(1, new SizeF(100, 100)))
+            {
+                // The O's document is 800 x 1000 units; its centre (400, 350) lies at (40, 45).
+                Assert.Equal(new Size(80, 100), image.Size);
+                Assert.Equal(0, image.GetPixel(40, 45).A);
+                Assert.Equal(255, image.GetPixel(12, 45).A);
+            }
+        }
+
+        [Theory]
+        [InlineData("TrueType")]
+        [InlineData("OpenType")]
+        public void DrawCharInksGlyphInsideRectangleAndBoxesMissingCharacter(string type)
+        {
+            var painter = new MainPainter(TestFonts.Font(type));
+            var rectangle = new RectangleF(10, 10, 100, 100);
+            using (var glyph = new Bitmap(120, 120))
+            using (var missing = new Bitmap(120, 120))
+            using (var empty = new Bitmap(120, 120))
+            {
+                using (var graphics = Graphics.FromImage(glyph))
+                {
+                    painter.DrawChar(graphics, "L", rectangle, Color.Black);
+                }
+                using (var graphics = Graphics.FromImage(missing))
+                {
+                    painter.DrawChar(graphics, "X", rectangle, Color.Black);
+                }
+                using (var graphics = Graphics.FromImage(empty))
+                {
+                    painter.DrawChar(graphics, "", rectangle, Color.Black);
+                }
+
+                Rectangle ink = TestFonts.Ink(glyph);
+                Assert.False(ink.IsEmpty);
+                Assert.True(Rectangle.Round(rectangle).Contains(ink), ink.ToString());
+                // The L is 500 x 700 units, 50 x 70 pixels centred in the rectangle.
+                Assert.InRange(ink.Width, 49, 52);
+                Assert.InRange(ink.Top, 24, 26);
+                Assert.Equal(255, missing.GetPixel(60, 60).A);
+                Assert.Equal(255, missing.GetPixel(10, 60).A);
+                Assert.Equal(0, missing.GetPixel(60, 30).A);
+                Assert.True(TestFonts.Ink(empty).IsEmpty);
+            }
+        }
+    }
+}
