@@ -48,12 +48,13 @@ namespace FontParserPainter
         /// </summary>
         public Stream GetGlyphSvgStream(int glyphIndex)
         {
-            // The stream is returned positioned after the written SVG, so a caller has to rewind
-            // it before reading. When the converter returns null, the stream comes back empty.
+            // The stream is returned rewound to its start, ready to read. When the converter
+            // returns null, the stream comes back empty.
             Stream svgStream = new MemoryStream();
 
             var svgDocument = FontSvgConverter.FontParserEntity2Svg(_charsInfo, glyphIndex);
             svgDocument?.Write(svgStream, true);
+            svgStream.Position = 0;
 
             return svgStream;
         }
@@ -75,6 +76,7 @@ namespace FontParserPainter
 
             svgDocument.Fill = new SvgColourServer(fillColor);
             svgDocument.Write(svgStream, true);
+            svgStream.Position = 0;
 
             return svgStream;
         }

@@ -27,6 +27,22 @@ namespace FontParserPainter.Tests
         }
 
         [Theory]
+        [InlineData("TrueType", "Q")]
+        [InlineData("OpenType", "C")]
+        public void GetGlyphSvgStreamReturnsReadableSvgAndEmptyStreamForMissingIndex(string type, string curveCommand)
+        {
+            var painter = new MainPainter(TestFonts.Font(type));
+
+            string svg = new StreamReader(painter.GetGlyphSvgStream(1)).ReadToEnd();
+            string filledSvg = new StreamReader(painter.GetGlyphSvgStream(1, Color.FromArgb(10, 20, 30))).ReadToEnd();
+
+            Assert.Contains("<path d=\"M400 800 " + curveCommand, svg);
+            Assert.Contains("fill:#0A141E", filledSvg);
+            Assert.Equal(0, painter.GetGlyphSvgStream(2).Length);
+            Assert.Equal(0, painter.GetGlyphSvgStream(-1, Color.Red).Length);
+        }
+
+        [Theory]
         [InlineData("TrueType")]
         [InlineData("OpenType")]
         public void GetGlyphImageFitsMaxSizeAndKeepsTheHoleOpen(string type)
