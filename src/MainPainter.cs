@@ -374,7 +374,7 @@ namespace FontParserPainter
                 charLeftListX.Add(charLeftListX[i - 1] + charInfos[i - 1].AdWidth * scaleRadio);
             }
 
-            float desY = rectangle.Top + (rectangle.Height - offsetYHeight * scaleRadio) / 2.0f - offsetYHeight * scaleRadio;
+            float desY = rectangle.Top + (rectangle.Height - offsetYHeight * scaleRadio) / 2.0f;
             float mirrorY = rectangle.Y + rectangle.Height / 2.0f;
 
             switch (_charsInfo.Type)

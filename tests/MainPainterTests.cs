@@ -94,5 +94,31 @@ namespace FontParserPainter.Tests
                 Assert.True(TestFonts.Ink(empty).IsEmpty);
             }
         }
+
+        [Theory]
+        [InlineData("TrueType")]
+        [InlineData("OpenType")]
+        public void DrawStringCentresLineInRectangleAndDrawsNothingForBlankText(string type)
+        {
+            var painter = new MainPainter(TestFonts.Font(type));
+            var rectangle = new Rectangle(20, 100, 360, 60);
+            using (var line = new Bitmap(400, 300))
+            using (var blank = new Bitmap(400, 300))
+            {
+                using (var graphics = Graphics.FromImage(line))
+                {
+                    painter.DrawString(graphics, "LOL", rectangle, Color.Black);
+                }
+                using (var graphics = Graphics.FromImage(blank))
+                {
+                    painter.DrawString(graphics, " ", rectangle, Color.Black);
+                }
+
+                Rectangle ink = TestFonts.Ink(line);
+                Assert.True(rectangle.Contains(ink), ink.ToString());
+                Assert.InRange((ink.Top - rectangle.Top) - (rectangle.Bottom - ink.Bottom), -2, 2);
+                Assert.True(TestFonts.Ink(blank).IsEmpty);
+            }
+        }
     }
 }
