@@ -245,8 +245,9 @@ namespace FontParserPainter
             for (int i = 0; i < charInfos.Count; i++)
             {
                 // Line i is placed i*lineHeight below the first line, so dropped blank lines do
-                // not leave gaps.
-                DrawString(graphics, charInfos[i], rectangle, scaleRadio, offsetY + i * lineHeight, fillColor);
+                // not leave gaps; the y mirror turns a larger offset into a higher line, so the
+                // first line gets the largest.
+                DrawString(graphics, charInfos[i], rectangle, scaleRadio, offsetY + (charInfos.Count - 1 - i) * lineHeight, fillColor);
             }
         }
 

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -118,6 +119,29 @@ namespace FontParserPainter.Tests
                 Assert.True(rectangle.Contains(ink), ink.ToString());
                 Assert.InRange((ink.Top - rectangle.Top) - (rectangle.Bottom - ink.Bottom), -2, 2);
                 Assert.True(TestFonts.Ink(blank).IsEmpty);
+            }
+        }
+
+        [Theory]
+        [InlineData("TrueType")]
+        [InlineData("OpenType")]
+        public void DrawParagraphDrawsFirstLineAboveTheNext(string type)
+        {
+            var painter = new MainPainter(TestFonts.Font(type));
+            var rectangle = new Rectangle(10, 10, 300, 300);
+            using (var paragraph = new Bitmap(320, 320))
+            {
+                using (var graphics = Graphics.FromImage(paragraph))
+                {
+                    painter.DrawParagraph(graphics, new List<string> { "L", "", "O" }, rectangle, 80, 60, Color.Black);
+                }
+
+                Rectangle ink = TestFonts.Ink(paragraph);
+                Assert.True(rectangle.Contains(ink), ink.ToString());
+                // The L is 500 units wide and the O 700: 30 and 42 pixels.
+                int middle = ink.Top + ink.Height / 2;
+                Assert.InRange(TestFonts.Ink(paragraph, 0, middle).Width, 29, 32);
+                Assert.InRange(TestFonts.Ink(paragraph, middle).Width, 41, 44);
             }
         }
     }
