@@ -66,23 +66,10 @@ namespace FontParserPainter.Tests
         {
             var painter = new MainPainter(TestFonts.Font(type));
             var rectangle = new RectangleF(10, 10, 100, 100);
-            using (var glyph = new Bitmap(120, 120))
-            using (var missing = new Bitmap(120, 120))
-            using (var empty = new Bitmap(120, 120))
+            using (var glyph = TestFonts.Draw(graphics => painter.DrawChar(graphics, "L", rectangle, Color.Black)))
+            using (var missing = TestFonts.Draw(graphics => painter.DrawChar(graphics, "X", rectangle, Color.Black)))
+            using (var empty = TestFonts.Draw(graphics => painter.DrawChar(graphics, "", rectangle, Color.Black)))
             {
-                using (var graphics = Graphics.FromImage(glyph))
-                {
-                    painter.DrawChar(graphics, "L", rectangle, Color.Black);
-                }
-                using (var graphics = Graphics.FromImage(missing))
-                {
-                    painter.DrawChar(graphics, "X", rectangle, Color.Black);
-                }
-                using (var graphics = Graphics.FromImage(empty))
-                {
-                    painter.DrawChar(graphics, "", rectangle, Color.Black);
-                }
-
                 Rectangle ink = TestFonts.Ink(glyph);
                 Assert.False(ink.IsEmpty);
                 Assert.True(Rectangle.Round(rectangle).Contains(ink), ink.ToString());
@@ -103,18 +90,9 @@ namespace FontParserPainter.Tests
         {
             var painter = new MainPainter(TestFonts.Font(type));
             var rectangle = new Rectangle(20, 100, 360, 60);
-            using (var line = new Bitmap(400, 300))
-            using (var blank = new Bitmap(400, 300))
+            using (var line = TestFonts.Draw(graphics => painter.DrawString(graphics, "LOL", rectangle, Color.Black)))
+            using (var blank = TestFonts.Draw(graphics => painter.DrawString(graphics, " ", rectangle, Color.Black)))
             {
-                using (var graphics = Graphics.FromImage(line))
-                {
-                    painter.DrawString(graphics, "LOL", rectangle, Color.Black);
-                }
-                using (var graphics = Graphics.FromImage(blank))
-                {
-                    painter.DrawString(graphics, " ", rectangle, Color.Black);
-                }
-
                 Rectangle ink = TestFonts.Ink(line);
                 Assert.True(rectangle.Contains(ink), ink.ToString());
                 Assert.InRange((ink.Top - rectangle.Top) - (rectangle.Bottom - ink.Bottom), -2, 2);
@@ -129,13 +107,8 @@ namespace FontParserPainter.Tests
         {
             var painter = new MainPainter(TestFonts.Font(type));
             var rectangle = new Rectangle(10, 10, 300, 300);
-            using (var paragraph = new Bitmap(320, 320))
+            using (var paragraph = TestFonts.Draw(graphics => painter.DrawParagraph(graphics, new List<string> { "L", "", "O" }, rectangle, 80, 60, Color.Black)))
             {
-                using (var graphics = Graphics.FromImage(paragraph))
-                {
-                    painter.DrawParagraph(graphics, new List<string> { "L", "", "O" }, rectangle, 80, 60, Color.Black);
-                }
-
                 Rectangle ink = TestFonts.Ink(paragraph);
                 Assert.True(rectangle.Contains(ink), ink.ToString());
                 // The L is 500 units wide and the O 700: 30 and 42 pixels.

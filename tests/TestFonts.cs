@@ -37,6 +37,19 @@ namespace FontParserPainter.Tests
         }
 
         /// <summary>
+        /// A transparent 400 x 320 canvas after draw has painted on it
+        /// </summary>
+        public static Bitmap Draw(Action<Graphics> draw)
+        {
+            var bitmap = new Bitmap(400, 320);
+            using (Graphics graphics = Graphics.FromImage(bitmap))
+            {
+                draw(graphics);
+            }
+            return bitmap;
+        }
+
+        /// <summary>
         /// The bounds of the pixels that are not transparent in rows top to bottom - 1; empty when there are none
         /// </summary>
         public static Rectangle Ink(Bitmap bitmap, int top = 0, int bottom = int.MaxValue)
