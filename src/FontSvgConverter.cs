@@ -47,8 +47,11 @@ namespace FontParserPainter
                         // Implied on-curve midpoints are added and y is flipped before segments
                         // are built, so the loop below can assume on, off, on triples.
                         ContourInfo contourInfo = ConvertCoordinateForTrueType(tempContourInfo, fontBoundingBox.Y, fontBoundingBox.Height);
-                        // Reading point 0 assumes every contour has at least one point.
-                        svgPath.PathData.Add(new SvgMoveToSegment(new PointF(contourInfo.PtInfo[0].X, contourInfo.PtInfo[0].Y)));
+                        // The path starts at the first on-curve point, since a contour may begin
+                        // with a control point; point 0 is read when there is none, so every
+                        // contour must have at least one point.
+                        PtInfo startPt = contourInfo.PtInfo.FirstOrDefault(pt => pt.PtType == (int)TTFPointType.OnCurve) ?? contourInfo.PtInfo[0];
+                        svgPath.PathData.Add(new SvgMoveToSegment(new PointF(startPt.X, startPt.Y)));
 
                         for (int i = 0; i < contourInfo.PointCount; i++)
                         {

@@ -34,6 +34,11 @@ namespace FontParserPainter
             // glyph keeps its aspect ratio and fits inside maxSize. For example, a 1000x800
             // document in a 100x100 box gives min(0.1, 0.125) = 0.1, which makes it 100x80.
             var svgDocument = FontSvgConverter.FontParserEntity2Svg(_charsInfo, glyphIndex);
+            // No image is returned when the converter yields no document.
+            if (svgDocument == null)
+            {
+                return null;
+            }
 
             //计算出最小比例, 缩小然后进行渲染
             float radio = Math.Min(maxSize.Width / svgDocument.Width, maxSize.Height / svgDocument.Height);
@@ -133,7 +138,7 @@ namespace FontParserPainter
 
             // Section is a "x, y, width, height" string for the glyph bounds in font units. When
             // it cannot be parsed into a Rectangle, nothing is drawn.
-            var section = new RectangleConverter().ConvertFromString(charInfo.Section);
+            var section = ConvertRectangle(charInfo.Section);
             if (!(section is Rectangle sectionRectangle))
             {
                 return;
@@ -170,9 +175,11 @@ namespace FontParserPainter
                             // Contours are collected into one winding-filled path, so inner
                             // contours with opposite direction become holes.
                             totalGraphicsPath.AddPath(contourGraphicsPath, false);
+                            contourGraphicsPath.Dispose();
                         }
                     }
 
+                    using (totalGraphicsPath)
                     using (var brush = new SolidBrush(fillColor))
                     {
                         graphics.FillPath(brush, totalGraphicsPath);
@@ -189,9 +196,11 @@ namespace FontParserPainter
                         if (contourGraphicsPath != null)
                         {
                             totalGraphicsPath.AddPath(contourGraphicsPath, false);
+                            contourGraphicsPath.Dispose();
                         }
                     }
 
+                    using (totalGraphicsPath)
                     using (var brush = new SolidBrush(fillColor))
                     {
                         graphics.FillPath(brush, totalGraphicsPath);
@@ -233,7 +242,7 @@ namespace FontParserPainter
             // which is centred vertically.
             float offsetY = rectangle.Top + (rectangle.Height - (paragraph.Count * chaHeight + (paragraph.Count - 1) * (lineHeight - chaHeight))) / 2.0f;
 
-            var maxRect = new RectangleConverter().ConvertFromString(_charsInfo.HeadInfo.MaxRect);
+            var maxRect = ConvertRectangle(_charsInfo.HeadInfo.MaxRect);
             if (maxRect is Rectangle maxRectangle)
             {
                 // The block is shifted by the font-wide bounding box's y origin, scaled the same
@@ -285,10 +294,12 @@ namespace FontParserPainter
                             if (contourGraphicsPath != null)
                             {
                                 totalGraphicsPath.AddPath(contourGraphicsPath, false);
+                                contourGraphicsPath.Dispose();
                             }
                         }
 
                         //绘制当前字符
+                        using (totalGraphicsPath)
                         using (var brush = new SolidBrush(fillColor))
                         {
                             graphics.FillPath(brush, totalGraphicsPath);
@@ -309,10 +320,12 @@ namespace FontParserPainter
                             if (contourGraphicsPath != null)
                             {
                                 totalGraphicsPath.AddPath(contourGraphicsPath, false);
+                                contourGraphicsPath.Dispose();
                             }
                         }
 
                         //绘制当前字符
+                        using (totalGraphicsPath)
                         using (var brush = new SolidBrush(fillColor))
                         {
                             graphics.FillPath(brush, totalGraphicsPath);
@@ -356,7 +369,7 @@ namespace FontParserPainter
             {
                 totalAdWidth += charInfo.AdWidth;
 
-                var section = new RectangleConverter().ConvertFromString(charInfo.Section);
+                var section = ConvertRectangle(charInfo.Section);
                 if (section is Rectangle sectionRectangle)
                 {
                     offsetYHeight = Math.Max(offsetYHeight, sectionRectangle.Height);
@@ -393,10 +406,12 @@ namespace FontParserPainter
                             if (contourGraphicsPath != null)
                             {
                                 totalGraphicsPath.AddPath(contourGraphicsPath, false);
+                                contourGraphicsPath.Dispose();
                             }
                         }
 
                         //绘制当前字符
+                        using (totalGraphicsPath)
                         using (var brush = new SolidBrush(fillColor))
                         {
                             graphics.FillPath(brush, totalGraphicsPath);
@@ -417,10 +432,12 @@ namespace FontParserPainter
                             if (contourGraphicsPath != null)
                             {
                                 totalGraphicsPath.AddPath(contourGraphicsPath, false);
+                                contourGraphicsPath.Dispose();
                             }
                         }
 
                         //绘制当前字符
+                        using (totalGraphicsPath)
                         using (var brush = new SolidBrush(fillColor))
                         {
                             graphics.FillPath(brush, totalGraphicsPath);
@@ -518,6 +535,21 @@ namespace FontParserPainter
             }
 
             return contourGraphicsPath;
+        }
+
+        /// <summary>
+        /// Parses a "x, y, width, height" string in any culture; null when it does not parse.
+        /// </summary>
+        private static object ConvertRectangle(string rectangle)
+        {
+            try
+            {
+                return new RectangleConverter().ConvertFromInvariantString(rectangle);
+            }
+            catch (Exception)
+            {
+                return null;
+            }
         }
 
         private static PointF ConvertPointCoor(PointF point, float scaleRadio, float offsetX, float offsetY, float mirrorY)

@@ -66,9 +66,12 @@ namespace FontParserPainter.Tests
         {
             var painter = new MainPainter(TestFonts.Font(type));
             var rectangle = new RectangleF(10, 10, 100, 100);
+            var malformedFont = TestFonts.Font(type);
+            malformedFont.CharInfo[0].Section = "100,0,500";
             using (var glyph = TestFonts.Draw(graphics => painter.DrawChar(graphics, "L", rectangle, Color.Black)))
             using (var missing = TestFonts.Draw(graphics => painter.DrawChar(graphics, "X", rectangle, Color.Black)))
             using (var empty = TestFonts.Draw(graphics => painter.DrawChar(graphics, "", rectangle, Color.Black)))
+            using (var malformed = TestFonts.Draw(graphics => new MainPainter(malformedFont).DrawChar(graphics, "L", rectangle, Color.Black)))
             {
                 Rectangle ink = TestFonts.Ink(glyph);
                 Assert.False(ink.IsEmpty);
@@ -80,6 +83,7 @@ namespace FontParserPainter.Tests
                 Assert.Equal(255, missing.GetPixel(10, 60).A);
                 Assert.Equal(0, missing.GetPixel(60, 30).A);
                 Assert.True(TestFonts.Ink(empty).IsEmpty);
+                Assert.True(TestFonts.Ink(malformed).IsEmpty);
             }
         }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using FontParserEntity;
 using FontParserPainter.Example;
 
@@ -37,14 +38,23 @@ namespace FontParserPainter.Tests
         }
 
         /// <summary>
-        /// A transparent 400 x 320 canvas after draw has painted on it
+        /// A transparent 400 x 320 canvas after draw has painted on it, in a culture whose list separator is ';'
         /// </summary>
         public static Bitmap Draw(Action<Graphics> draw)
         {
             var bitmap = new Bitmap(400, 320);
-            using (Graphics graphics = Graphics.FromImage(bitmap))
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
             {
-                draw(graphics);
+                using (Graphics graphics = Graphics.FromImage(bitmap))
+                {
+                    draw(graphics);
+                }
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
             }
             return bitmap;
         }
