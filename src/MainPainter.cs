@@ -41,9 +41,9 @@ namespace FontParserPainter
             }
 
             //计算出最小比例, 缩小然后进行渲染
-            float radio = Math.Min(maxSize.Width / svgDocument.Width, maxSize.Height / svgDocument.Height);
-            svgDocument.Width *= radio;
-            svgDocument.Height *= radio;
+            float ratio = Math.Min(maxSize.Width / svgDocument.Width, maxSize.Height / svgDocument.Height);
+            svgDocument.Width *= ratio;
+            svgDocument.Height *= ratio;
 
             return svgDocument.Draw();
         }
@@ -146,15 +146,15 @@ namespace FontParserPainter
 
             // The em square is fitted to the shorter side of the rectangle. For example, a 200x100
             // rectangle with Em 1000 gives a scale of 0.1.
-            float scaleRadio = Math.Min(rectangle.Width, rectangle.Height) / _charsInfo.HeadInfo.Em;
+            float scaleRatio = Math.Min(rectangle.Width, rectangle.Height) / _charsInfo.HeadInfo.Em;
 
             // These offsets centre the scaled glyph bounds in the rectangle and then move the
             // bounds origin to that centred position.
-            float offsetX = rectangle.Left + (rectangle.Width - sectionRectangle.Width * scaleRadio) / 2.0f;
-            float offsetY = rectangle.Top + (rectangle.Height - sectionRectangle.Height * scaleRadio) / 2.0f;
+            float offsetX = rectangle.Left + (rectangle.Width - sectionRectangle.Width * scaleRatio) / 2.0f;
+            float offsetY = rectangle.Top + (rectangle.Height - sectionRectangle.Height * scaleRatio) / 2.0f;
 
-            offsetX -= sectionRectangle.X * scaleRadio;
-            offsetY -= sectionRectangle.Y * scaleRadio;
+            offsetX -= sectionRectangle.X * scaleRatio;
+            offsetY -= sectionRectangle.Y * scaleRatio;
 
             // Y values are reflected about the rectangle's horizontal centre line, which turns
             // font y-up coordinates into screen y-down coordinates.
@@ -169,7 +169,7 @@ namespace FontParserPainter
                     var totalGraphicsPath = new GraphicsPath(FillMode.Winding);
                     foreach (var ttfContour in ttfCharacter)
                     {
-                        var contourGraphicsPath = GetContourGraphicsPath(ttfContour, scaleRadio, offsetX, offsetY, mirrorY);
+                        var contourGraphicsPath = GetContourGraphicsPath(ttfContour, scaleRatio, offsetX, offsetY, mirrorY);
                         if (contourGraphicsPath != null)
                         {
                             // Contours are collected into one winding-filled path, so inner
@@ -192,7 +192,7 @@ namespace FontParserPainter
                     var totalGraphicsPath = new GraphicsPath(FillMode.Winding);
                     foreach (var otfContour in otfCharacter)
                     {
-                        var contourGraphicsPath = GetContourGraphicsPath(otfContour, scaleRadio, offsetX, offsetY, mirrorY);
+                        var contourGraphicsPath = GetContourGraphicsPath(otfContour, scaleRatio, offsetX, offsetY, mirrorY);
                         if (contourGraphicsPath != null)
                         {
                             totalGraphicsPath.AddPath(contourGraphicsPath, false);
@@ -235,7 +235,7 @@ namespace FontParserPainter
                 )
                 .ToList();
 
-            float scaleRadio = chaHeight / _charsInfo.HeadInfo.Em;
+            float scaleRatio = chaHeight / _charsInfo.HeadInfo.Em;
 
             // The block height uses paragraph.Count, which includes blank lines. For example, 3
             // lines with chaHeight 20 and lineHeight 30 give a block height of 3*20 + 2*10 = 80,
@@ -247,7 +247,7 @@ namespace FontParserPainter
             {
                 // The block is shifted by the font-wide bounding box's y origin, scaled the same
                 // way. This shift is skipped when MaxRect does not parse.
-                offsetY -= maxRectangle.Y * scaleRadio;
+                offsetY -= maxRectangle.Y * scaleRatio;
             }
 
             // 渲染行
@@ -256,25 +256,25 @@ namespace FontParserPainter
                 // Line i is placed i*lineHeight below the first line, so dropped blank lines do
                 // not leave gaps; the y mirror turns a larger offset into a higher line, so the
                 // first line gets the largest.
-                DrawString(graphics, charInfos[i], rectangle, scaleRadio, offsetY + (charInfos.Count - 1 - i) * lineHeight, fillColor);
+                DrawString(graphics, charInfos[i], rectangle, scaleRatio, offsetY + (charInfos.Count - 1 - i) * lineHeight, fillColor);
             }
         }
 
         /// <summary>
         /// 将字库信息绘制到现有图形上下文中， 仅限一行内容
         /// </summary>
-        private void DrawString(Graphics graphics, IReadOnlyList<CharInfo> charInfoList, RectangleF rectangle, float scaleRadio, float desY, Color fillColor)
+        private void DrawString(Graphics graphics, IReadOnlyList<CharInfo> charInfoList, RectangleF rectangle, float scaleRatio, float desY, Color fillColor)
         {
             // Each line is centred horizontally using the sum of its advance widths in font units.
             int totalAdWidth = charInfoList.Sum(charInfo => charInfo.AdWidth);
-            float offsetX = rectangle.Left + (rectangle.Width - totalAdWidth * scaleRadio) / 2.0f;
+            float offsetX = rectangle.Left + (rectangle.Width - totalAdWidth * scaleRatio) / 2.0f;
 
             //文字的横坐标
             var charLeftListX = new List<float> {offsetX};
             // Each glyph starts where the previous glyph's advance ends.
             for (int i = 1; i < charInfoList.Count; i++)
             {
-                charLeftListX.Add(charLeftListX[i - 1] + charInfoList[i - 1].AdWidth * scaleRadio);
+                charLeftListX.Add(charLeftListX[i - 1] + charInfoList[i - 1].AdWidth * scaleRatio);
             }
 
             float mirrorY = rectangle.Y + rectangle.Height / 2.0f;
@@ -290,7 +290,7 @@ namespace FontParserPainter
                         var totalGraphicsPath = new GraphicsPath(FillMode.Winding);
                         foreach (var ttfContour in ttfCharacter)
                         {
-                            var contourGraphicsPath = GetContourGraphicsPath(ttfContour, scaleRadio, charLeftListX[i], desY, mirrorY);
+                            var contourGraphicsPath = GetContourGraphicsPath(ttfContour, scaleRatio, charLeftListX[i], desY, mirrorY);
                             if (contourGraphicsPath != null)
                             {
                                 totalGraphicsPath.AddPath(contourGraphicsPath, false);
@@ -316,7 +316,7 @@ namespace FontParserPainter
                         var totalGraphicsPath = new GraphicsPath(FillMode.Winding);
                         foreach (var otfContour in otfCharacter)
                         {
-                            var contourGraphicsPath = GetContourGraphicsPath(otfContour, scaleRadio, charLeftListX[i], desY, mirrorY);
+                            var contourGraphicsPath = GetContourGraphicsPath(otfContour, scaleRatio, charLeftListX[i], desY, mirrorY);
                             if (contourGraphicsPath != null)
                             {
                                 totalGraphicsPath.AddPath(contourGraphicsPath, false);
@@ -378,17 +378,17 @@ namespace FontParserPainter
 
             // The em square is fitted to the rectangle height, so wide text can overflow
             // horizontally.
-            float scaleRadio = rectangle.Height / _charsInfo.HeadInfo.Em;
-            float offsetX = rectangle.Left + (rectangle.Width - totalAdWidth * scaleRadio) / 2.0f;
+            float scaleRatio = rectangle.Height / _charsInfo.HeadInfo.Em;
+            float offsetX = rectangle.Left + (rectangle.Width - totalAdWidth * scaleRatio) / 2.0f;
 
             //文字的横坐标
             var charLeftListX = new List<float> {offsetX};
             for (int i = 1; i < charInfos.Count; i++)
             {
-                charLeftListX.Add(charLeftListX[i - 1] + charInfos[i - 1].AdWidth * scaleRadio);
+                charLeftListX.Add(charLeftListX[i - 1] + charInfos[i - 1].AdWidth * scaleRatio);
             }
 
-            float desY = rectangle.Top + (rectangle.Height - offsetYHeight * scaleRadio) / 2.0f;
+            float desY = rectangle.Top + (rectangle.Height - offsetYHeight * scaleRatio) / 2.0f;
             float mirrorY = rectangle.Y + rectangle.Height / 2.0f;
 
             switch (_charsInfo.Type)
@@ -402,7 +402,7 @@ namespace FontParserPainter
                         var totalGraphicsPath = new GraphicsPath(FillMode.Winding);
                         foreach (var ttfContour in ttfCharacter)
                         {
-                            var contourGraphicsPath = GetContourGraphicsPath(ttfContour, scaleRadio, charLeftListX[i], desY, mirrorY);
+                            var contourGraphicsPath = GetContourGraphicsPath(ttfContour, scaleRatio, charLeftListX[i], desY, mirrorY);
                             if (contourGraphicsPath != null)
                             {
                                 totalGraphicsPath.AddPath(contourGraphicsPath, false);
@@ -428,7 +428,7 @@ namespace FontParserPainter
                         var totalGraphicsPath = new GraphicsPath(FillMode.Winding);
                         foreach (var otfContour in otfCharacter)
                         {
-                            var contourGraphicsPath = GetContourGraphicsPath(otfContour, scaleRadio, charLeftListX[i], desY, mirrorY);
+                            var contourGraphicsPath = GetContourGraphicsPath(otfContour, scaleRatio, charLeftListX[i], desY, mirrorY);
                             if (contourGraphicsPath != null)
                             {
                                 totalGraphicsPath.AddPath(contourGraphicsPath, false);
@@ -456,7 +456,7 @@ namespace FontParserPainter
         /// wrapping around to the first. The segment is a straight line only when the point's
         /// outgoing handle and the next point's incoming handle both coincide with their anchors.
         /// </summary>
-        private static GraphicsPath GetContourGraphicsPath(OtfContour contour, float scaleRadio, float offsetX, float offsetY, float mirrorY)
+        private static GraphicsPath GetContourGraphicsPath(OtfContour contour, float scaleRatio, float offsetX, float offsetY, float mirrorY)
         {
             if (contour.Count == 0)
             {
@@ -471,8 +471,8 @@ namespace FontParserPainter
                 // The modulo closes the contour by linking the last point back to the first.
                 var rightPoint = contour[(i + 1) % contour.Count];
 
-                var leftPointF = ConvertPointCoor(leftPoint.Anchor, scaleRadio, offsetX, offsetY, mirrorY);
-                var rightPointF = ConvertPointCoor(rightPoint.Anchor, scaleRadio, offsetX, offsetY, mirrorY);
+                var leftPointF = ConvertPointCoor(leftPoint.Anchor, scaleRatio, offsetX, offsetY, mirrorY);
+                var rightPointF = ConvertPointCoor(rightPoint.Anchor, scaleRatio, offsetX, offsetY, mirrorY);
 
                 if (!leftPoint.HasRightHand && !rightPoint.HasLeftHand)
                 {
@@ -480,8 +480,8 @@ namespace FontParserPainter
                 }
                 else
                 {
-                    var leftHandPointF = ConvertPointCoor(leftPoint.RightHand, scaleRadio, offsetX, offsetY, mirrorY);
-                    var rightHandPointF = ConvertPointCoor(rightPoint.LeftHand, scaleRadio, offsetX, offsetY, mirrorY);
+                    var leftHandPointF = ConvertPointCoor(leftPoint.RightHand, scaleRatio, offsetX, offsetY, mirrorY);
+                    var rightHandPointF = ConvertPointCoor(rightPoint.LeftHand, scaleRatio, offsetX, offsetY, mirrorY);
                     contourGraphicsPath.AddBezier(leftPointF, leftHandPointF, rightHandPointF, rightPointF);
                 }
             }
@@ -493,7 +493,7 @@ namespace FontParserPainter
         /// Only on-curve to on-curve lines and on, off, on quadratic runs are emitted. Other point
         /// patterns, such as consecutive off-curve points, add no segment.
         /// </summary>
-        private static GraphicsPath GetContourGraphicsPath(TtfContour contour, float scaleRadio, float offsetX, float offsetY, float mirrorY)
+        private static GraphicsPath GetContourGraphicsPath(TtfContour contour, float scaleRatio, float offsetX, float offsetY, float mirrorY)
         {
             if (contour.Count == 0)
             {
@@ -507,8 +507,8 @@ namespace FontParserPainter
                 var leftPoint = contour[i];
                 var rightPoint = contour[(i + 1) % contour.Count];
 
-                var leftPointF = ConvertPointCoor(leftPoint.X, leftPoint.Y, scaleRadio, offsetX, offsetY, mirrorY);
-                var rightPointF = ConvertPointCoor(rightPoint.X, rightPoint.Y, scaleRadio, offsetX, offsetY, mirrorY);
+                var leftPointF = ConvertPointCoor(leftPoint.X, leftPoint.Y, scaleRatio, offsetX, offsetY, mirrorY);
+                var rightPointF = ConvertPointCoor(rightPoint.X, rightPoint.Y, scaleRatio, offsetX, offsetY, mirrorY);
 
                 if (leftPoint.PointType == 1
                     && rightPoint.PointType == 1)
@@ -521,7 +521,7 @@ namespace FontParserPainter
                     && rightPoint.PointType == 0)
                 {
                     var nextRightPoint = contour[(i + 2) % contour.Count];
-                    var nextRightPointF = ConvertPointCoor(nextRightPoint.X, nextRightPoint.Y, scaleRadio, offsetX, offsetY, mirrorY);
+                    var nextRightPointF = ConvertPointCoor(nextRightPoint.X, nextRightPoint.Y, scaleRatio, offsetX, offsetY, mirrorY);
 
                     if (nextRightPoint.PointType == 1)
                     {
@@ -552,20 +552,20 @@ namespace FontParserPainter
             }
         }
 
-        private static PointF ConvertPointCoor(PointF point, float scaleRadio, float offsetX, float offsetY, float mirrorY)
+        private static PointF ConvertPointCoor(PointF point, float scaleRatio, float offsetX, float offsetY, float mirrorY)
         {
-            return ConvertPointCoor(point.X, point.Y, scaleRadio, offsetX, offsetY, mirrorY);
+            return ConvertPointCoor(point.X, point.Y, scaleRatio, offsetX, offsetY, mirrorY);
         }
 
         /// <summary>
         /// Scales a font-unit point, offsets it, and mirrors it about mirrorY. For example, with
         /// scale 0.1, offsetY 10 and mirrorY 50, y=100 becomes 2*50 - (10 + 10) = 80.
         /// </summary>
-        private static PointF ConvertPointCoor(float pointX, float pointY, float scaleRadio, float offsetX, float offsetY, float mirrorY)
+        private static PointF ConvertPointCoor(float pointX, float pointY, float scaleRatio, float offsetX, float offsetY, float mirrorY)
         {
             //使用整数转换过程中会有点缺失
-            float x = pointX * scaleRadio + offsetX;
-            float y = pointY * scaleRadio + offsetY;
+            float x = pointX * scaleRatio + offsetX;
+            float y = pointY * scaleRatio + offsetY;
 
             // Mirroring has to come after offsetting, because the offsets are computed in
             // unflipped coordinates.
