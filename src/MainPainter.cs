@@ -510,20 +510,20 @@ namespace FontParserPainter
                 var leftPointF = ConvertPointCoor(leftPoint.X, leftPoint.Y, scaleRatio, offsetX, offsetY, mirrorY);
                 var rightPointF = ConvertPointCoor(rightPoint.X, rightPoint.Y, scaleRatio, offsetX, offsetY, mirrorY);
 
-                if (leftPoint.PointType == 1
-                    && rightPoint.PointType == 1)
+                if (leftPoint.PointType == (int)TTFPointType.OnCurve
+                    && rightPoint.PointType == (int)TTFPointType.OnCurve)
                 {
                     contourGraphicsPath.AddLine(leftPointF, rightPointF);
                     continue;
                 }
 
-                if (leftPoint.PointType == 1
-                    && rightPoint.PointType == 0)
+                if (leftPoint.PointType == (int)TTFPointType.OnCurve
+                    && rightPoint.PointType == (int)TTFPointType.Bezier)
                 {
                     var nextRightPoint = contour[(i + 2) % contour.Count];
                     var nextRightPointF = ConvertPointCoor(nextRightPoint.X, nextRightPoint.Y, scaleRatio, offsetX, offsetY, mirrorY);
 
-                    if (nextRightPoint.PointType == 1)
+                    if (nextRightPoint.PointType == (int)TTFPointType.OnCurve)
                     {
                         //将二阶贝塞尔曲线拆分为10段
                         contourGraphicsPath.AddCurve(Calculator.CalcBezierQPoints(leftPointF, rightPointF, nextRightPointF, 10));
