@@ -56,11 +56,11 @@ namespace FontParserPainter
                     // also pairs the last point with the first.
                     if (pt.PtType == (int)TTFPointType.Bezier)
                     {
-                        PtInfo nextPT = tmpContourInfo.PtInfo[(i + 1) % tmpContourInfo.PointCount];
-                        if (nextPT.PtType == (int)TTFPointType.Bezier)
+                        PtInfo nextPt = tmpContourInfo.PtInfo[(i + 1) % tmpContourInfo.PointCount];
+                        if (nextPt.PtType == (int)TTFPointType.Bezier)
                         {
-                            PointF midPoint = Calculator.GetMidPointF(pt.X, pt.Y, nextPT.X, nextPT.Y);
-                            ttfContour.Add(new TtfPoint(midPoint.X, midPoint.Y, (int)(TTFPointType.OnCurve)));
+                            PointF midPoint = Calculator.GetMidPointF(pt.X, pt.Y, nextPt.X, nextPt.Y);
+                            ttfContour.Add(new TtfPoint(midPoint.X, midPoint.Y, (int)TTFPointType.OnCurve));
                         }
                     }
                 }

@@ -21,7 +21,7 @@ namespace FontParserPainter
             if ((glyphIndex < 0) || (glyphIndex >= charsInfo.CharInfo.Count)) return null;
             // MaxRect is read as "x,y,width,height" integers; fewer than four parts or a
             // non-numeric part throws.
-            List<int> list = charsInfo.HeadInfo.MaxRect.Split(',').ToList().Select(int.Parse).ToList();
+            List<int> list = charsInfo.HeadInfo.MaxRect.Split(',').Select(int.Parse).ToList();
             Rectangle fontBoundingBox = new Rectangle(list[0], list[1], list[2], list[3]);
 
             SvgDocument svgDocument = new SvgDocument
@@ -115,7 +115,7 @@ namespace FontParserPainter
             svgDocument.Width = charInfo.AdWidth;
             // Section uses the same "x,y,width,height" format; the view box widens and shifts left
             // so glyph parts beyond the advance width or left of zero stay visible.
-            list = charInfo.Section.Split(',').ToList().Select(int.Parse).ToList();
+            list = charInfo.Section.Split(',').Select(int.Parse).ToList();
             Rectangle section = new Rectangle(list[0], list[1], list[2], list[3]);
             svgDocument.ViewBox = new SvgViewBox(
                 System.Math.Min(svgDocument.X, section.X),
@@ -148,12 +148,12 @@ namespace FontParserPainter
 
         private static ContourInfo ConvertCoordinateForTrueType(ContourInfo contourInfo, int ymin, int height)
         {
-            ContourInfo contourInfo1 = new ContourInfo();
+            ContourInfo result = new ContourInfo();
             for (int i = 0; i < contourInfo.PointCount; i++)
             {
                 PtInfo curPt = contourInfo.PtInfo[i];
                 PointF point = Convert(curPt.X, curPt.Y, ymin, height);
-                contourInfo1.PtInfo.Add(new PtInfo()
+                result.PtInfo.Add(new PtInfo()
                 {
                     PtType = curPt.PtType,
                     X = (int)(point.X + 0.5),
@@ -168,7 +168,7 @@ namespace FontParserPainter
                     if (nextPt.PtType != (int)TTFPointType.OnCurve)
                     {
                         point = Convert(Calculator.GetMidPointF(curPt.X, curPt.Y, nextPt.X, nextPt.Y), ymin, height);
-                        contourInfo1.PtInfo.Add(new PtInfo()
+                        result.PtInfo.Add(new PtInfo()
                         {
                             PtType = (int)TTFPointType.OnCurve,
                             X = (int)(point.X + 0.5),
@@ -180,8 +180,8 @@ namespace FontParserPainter
 
             // PointCount must be reset because inserted midpoints make it larger than the source
             // count.
-            contourInfo1.PointCount = contourInfo1.PtInfo.Count;
-            return contourInfo1;
+            result.PointCount = result.PtInfo.Count;
+            return result;
         }
 
         private static ContourInfo ConvertCoordinateForOpenType(ContourInfo contourInfo, int ymin, int height)
