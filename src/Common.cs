@@ -17,7 +17,7 @@ namespace FontParserPainter
                 // without '|' splits to itself, so either branch matches it.
                 if ((!item.Unicode.Contains('|'))
                     && (item.Unicode == keyUnicodeChar)
-                    || (item.Unicode.Split('|').ToList().Contains(keyUnicodeChar)))
+                    || (item.Unicode.Split('|').Contains(keyUnicodeChar)))
                 {
                     index = charsInfo.CharInfo.IndexOf(item);
                     break;
